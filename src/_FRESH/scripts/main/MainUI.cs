@@ -28,6 +28,8 @@ public class MainUI : MonoBehaviour
 		
 		AudioManager.PlayMusic("bgm", 0, false);
 		btnPlay.AddClickEvent( (btn) => PlayGame() );
+		GameObject.Find("BtnGameCenter").GetComponent<Button>().AddClickEvent( (btn) => ClickGameCenter() );
+		GameObject.Find("BtnFreeGames").GetComponent<Button>().AddClickEvent( (btn) => ClickFreeGames() );
 	}
 	
 	public virtual void Update()
