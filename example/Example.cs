@@ -158,7 +158,7 @@ public static class Example
 				exSprite sprite = shown.GetComponent<exSprite>();
 				exSpriteFont font = shown.GetComponent<exSpriteFont>();
 				if(sprite != null || font != null) {
-					Console.WriteLine(Path(shown.transform) + " " + shown.transform.position.x + " " + shown.transform.position.y + " " + (font != null ? "\"" + font.text + "\"" : sprite.atlas.elements[sprite.index]));
+					Console.WriteLine(Path(shown.transform) + " " + Math.Round(shown.transform.position.x) + " " + Math.Round(shown.transform.position.y) + " " + (font != null ? "\"" + font.text + "\"" : sprite.atlas.elements[sprite.index]));
 				}
 			}
 		} else {

@@ -17,6 +17,8 @@ static class Play
 		Console.SetOut(output = new StringWriter());
 		Time.timeScale = 1;
 		AdManager.Esc = false;
+		Input.axes.Clear();
+		Input.acceleration = Vector3.zero;
 		Example.Setup();
 	}
 	
