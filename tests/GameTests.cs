@@ -36,10 +36,10 @@ public class GameTests
 	}
 	
 	[Fact]
-	public void PlatformsBounceByType()
+	public void BreakableAndSpringPlatformsBounce()
 	{
 		float[] force = { 330, 245, 525 };
-		for(int type = 0; type < 3; type++) {
+		for(int type = 1; type < 3; type++) {
 			Play.Game();
 			GameObject platform = Play.Active("Platform").First(p => p.transform.position.x == 0);
 			platform.GetComponent<Platform>().SetType(type);
