@@ -94,8 +94,8 @@ namespace UnityEngine
 			int first = objects.Count;
 			scenes[name]();
 			Application.loadedLevelName = name;
-			foreach(Transform root in objects.Skip(first).Where(o => o.transform.parent == null).Select(o => o.transform).ToList()) {
-				Wake(root.gameObject);
+			foreach(GameObject root in objects.Skip(first).Where(o => o.transform.parent == null).ToList()) {
+				Wake(root);
 			}
 		}
 	}

@@ -58,8 +58,10 @@ namespace UnityEngine
 			List<(GameObject, string, object)> messages = new List<(GameObject, string, object)>();
 			foreach(Rigidbody body in Engine.objects.Where(o => o.active).Select(o => o.rigidbody).Where(b => b != null).ToList()) {
 				Vector3 moved = body.Move(seconds);
-				foreach(BoxCollider mine in colliders.Where(c => c.transform == body.transform || c.transform.parent == body.transform)) {
-					foreach(BoxCollider other in colliders.Where(c => c.transform != body.transform && c.transform.parent != body.transform)) {
+				List<BoxCollider> own = colliders.Where(c => c.transform == body.transform || c.transform.parent == body.transform).ToList();
+				List<BoxCollider> others = colliders.Except(own).ToList();
+				foreach(BoxCollider mine in own) {
+					foreach(BoxCollider other in others) {
 						if(!Meet(mine, moved, other)) {
 							continue;
 						}
