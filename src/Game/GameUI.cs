@@ -60,7 +60,7 @@ public class GameUI : MonoBehaviour
 		
 		displayAcornSprites = new exSprite[3];
 		for(int i = 0; i < displayAcornSprites.Length; i++) {
-			displayAcornSprites[i] = (GameObject.Find("/UI/DisplayAcorn/DisplayAcorn"+(i+1))).GetComponent<exSprite>();
+			displayAcornSprites[i] = GameObject.Find("/UI/DisplayAcorn/DisplayAcorn"+(i+1)).GetComponent<exSprite>();
 		}
 		
 		acornIndex = new int[2];
@@ -118,9 +118,8 @@ public class GameUI : MonoBehaviour
 			
 			fontPositionHighScore.text = ""+GloVar.highScore;
 			
-			float tmpPos = 0;
 			Vector3 squirrelPos = displaySquirrel.localPosition;
-			squirrelPos.y = tmpPos;
+			squirrelPos.y = 0;
 			displaySquirrel.localPosition = squirrelPos;
 		} else {
 			displayPosition.SetActiveRecursively(false);
@@ -220,7 +219,7 @@ public class GameUI : MonoBehaviour
 			scoreContainer.text = ""+Mathf.Floor(GloVar.currentScore);
 			
 			if(GloVar.currentScore >= checkScoreBorderLimit) {
-				checkScoreBorderLimit *= (10);
+				checkScoreBorderLimit *= 10;
 				scoreBorder.width += 51;
 			}
 			

@@ -141,8 +141,6 @@ public class PlayerController : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		bool isMovingTheSquirrel = true;
-		
 		if(myTransform.position.y < (-GloVar.platformLimit - playerExtendLimit)) {
 			if(!isDead) {
 				AudioManager.PlaySound("gameOver");
@@ -180,9 +178,9 @@ public class PlayerController : MonoBehaviour
 			
 			myRigidBody.velocity = Vector3.up * myRigidBody.velocity.y;
 			
-			if(myRigidBody.velocity.y < 0 && myCollider.enabled == false) {
+			if(myRigidBody.velocity.y < 0 && !myCollider.enabled) {
 				myCollider.enabled = true;
-			} else if(myRigidBody.velocity.y > 0 && myCollider.enabled == isMovingTheSquirrel) {
+			} else if(myRigidBody.velocity.y > 0 && myCollider.enabled) {
 				myCollider.enabled = false;
 			}
 			

@@ -69,7 +69,7 @@ public class MainUI : MonoBehaviour
 	{
 		if(Social.localUser.authenticated) {
 			if(PlayerPrefs.GetInt("HighScoreNeedUpload", 0) == 1) {
-				Social.ReportScore((long)PlayerPrefs.GetInt("Player HighScore"), GloVar.GCLeaderboardID, (bool success) => {
+				Social.ReportScore(PlayerPrefs.GetInt("Player HighScore"), GloVar.GCLeaderboardID, (bool success) => {
     				if(success) {
     					PlayerPrefs.SetInt("HighScoreNeedUpload", 0);
     				}
