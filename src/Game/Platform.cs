@@ -38,7 +38,7 @@ public class Platform : MonoBehaviour
 		}
 		
 		Vector3 pos;
-		if(type == 3) {
+		if(type == (int)PlatformType.move) {
 			if(moveLeft) {
 				if(myTransform.position.x <= -330) {
 					moveLeft = false;
@@ -76,9 +76,9 @@ public class Platform : MonoBehaviour
 	
 	public virtual void Contacted()
 	{
-		if(!isDropDown && type == 1) {
+		if(!isDropDown && type == (int)PlatformType.breakable) {
 			isDropDown = true;
-		} else if(type == 2) {
+		} else if(type == (int)PlatformType.removable) {
 			platformSpriteAnimation.Play("PlatformBounce");
 		}
 	}

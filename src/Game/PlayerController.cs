@@ -199,7 +199,7 @@ public class PlayerController : MonoBehaviour
 				Platform touchedPlatform = contact.otherCollider.GetComponent(typeof(Platform)) as Platform;
 				
 				collideType = touchedPlatform.type;
-				if(collideType == 1 || collideType == 2) {
+				if(collideType == (int)PlatformType.breakable || collideType == (int)PlatformType.removable) {
 					touchedPlatform.Contacted();
 				}
 				
@@ -213,7 +213,7 @@ public class PlayerController : MonoBehaviour
 				
 				collideBird.Contacted();
 				
-				collideType = 0;
+				collideType = (int)PlatformType.normal;
 				isCollide = true;
 				
 				PlayBounce();
