@@ -11,8 +11,8 @@ public class GameUI : MonoBehaviour
 	private Button btnMenu;
 	
 	private GameObject menuResult;
-	private Button btnRestart2;
-	private Button btnMenu2;
+	private Button btnResultRestart;
+	private Button btnResultMenu;
 	
 	
 	private GameManager gameManager;
@@ -52,8 +52,8 @@ public class GameUI : MonoBehaviour
 		btnRestart	= GameObject.Find("/UIMenuPause/BtnRestart").GetComponent<Button>();
 		btnMenu		= GameObject.Find("/UIMenuPause/BtnMenu").GetComponent<Button>();
 		
-		btnRestart2 = GameObject.Find("/UIMenuResult/BtnRestart").GetComponent<Button>();
-		btnMenu2	= GameObject.Find("/UIMenuResult/BtnMenu").GetComponent<Button>();
+		btnResultRestart = GameObject.Find("/UIMenuResult/BtnRestart").GetComponent<Button>();
+		btnResultMenu	= GameObject.Find("/UIMenuResult/BtnMenu").GetComponent<Button>();
 		
 		fontCurrentScore = GameObject.Find("/UIMenuResult/FontScore").GetComponent(typeof(exSpriteFont)) as exSpriteFont;
 		fontHighScore    = GameObject.Find("/UIMenuResult/FontHighScore").GetComponent(typeof(exSpriteFont)) as exSpriteFont;
@@ -89,10 +89,10 @@ public class GameUI : MonoBehaviour
 		btnPause.AddClickEvent(PauseGame);
 		btnResume.AddClickEvent(ResumeGame);
 		btnRestart.AddClickEvent(RestartGame);
-		btnRestart2.AddClickEvent(RestartGame);
+		btnResultRestart.AddClickEvent(RestartGame);
 		
 		btnMenu.AddClickEvent(BackToMenu);
-		btnMenu2.AddClickEvent(BackToMenu);
+		btnResultMenu.AddClickEvent(BackToMenu);
 		
 		InitGame();
 	}
